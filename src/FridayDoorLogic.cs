@@ -21,6 +21,14 @@ public class FridayDoorLogic : MonoBehaviour
 		}
 	}
 
+	public bool isOpened
+	{
+		get
+		{
+			return doors.First().isOpened;
+		}
+	}
+
 	// Use this for initialization
 	void Start()
 	{

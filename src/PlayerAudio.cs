@@ -310,6 +310,12 @@ public class PlayerAudio : MonoBehaviour
 			NotifyHumanLoudStep(detectionRadiuses[new bool[] {inSpaceSuit, crouched, running}] - 0.1f * PlayerMovement.Instance.noiseLevel);
 		}
 		
+		// Every one of these steps is louder than 0.5, so it reaches the monster listeners too.
+		if(NotifyLoudStep != null)
+		{
+			NotifyLoudStep();
+		}
+		
 		prevFoot = nextFoot;
 		prevStepClip = nextStepClip;
 	}

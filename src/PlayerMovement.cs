@@ -229,7 +229,7 @@ public class PlayerMovement : MonoBehaviour
 	/// </summary>
 	public void Die(Vector3 alienHeadPos)
 	{
-		AlienPlayerTriggers.Instance.gameObject.SetActive(false);
+		PlayerTriggers.Instance.gameObject.SetActive(false);
 		
 		GetComponent<MouseLook>().enabled = false;
 		m_Agent.enabled = false;

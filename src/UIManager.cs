@@ -104,7 +104,7 @@ public class UIManager : MonoBehaviour {
     }
     
     public void DoorInteract() {
-        AlienPlayerTriggers.Instance.DoorInteract();
+        PlayerTriggers.Instance.DoorInteract();
     }
     
     public void ShowMap() {

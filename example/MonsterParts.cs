@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class MonsterParts {
+    public static void Build(Transform prefabs) {
+    }
+}
