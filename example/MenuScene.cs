@@ -42,7 +42,7 @@ public static class MenuScene {
 
         var weapons = Make.Ui<WeaponView>("Weapons", menu.screens[2].transform);
         menu.weaponView = weapons;
-        weapons.objWeapons = WeaponNames.Select(n => Make.Ui("Model" + n, weapons.transform)).ToArray();
+        weapons.objWeapons = WeaponNames.Select(n => Make.Ui<Image>("Model" + n, weapons.transform).gameObject).ToArray();
         weapons.names = WeaponNames;
         weapons.btnPrev = Make.Btn("WeaponPrev", weapons.transform).gameObject;
         weapons.btnNext = Make.Btn("WeaponNext", weapons.transform).gameObject;
