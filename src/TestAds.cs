@@ -59,6 +59,7 @@ public class TestAds : MonoBehaviour {
         // The panel stays up until OnAdsLoad runs, whether loading succeeded or failed.
         loadingPanel.SetActive(true);
         GBNHZinit.AddOnLoadListener(OnAdsLoad);
+        LANRIDORCloud.AddOnLoadListener(OnLoad);
     }
 
     /// <summary>
@@ -69,6 +70,7 @@ public class TestAds : MonoBehaviour {
 
         // Unsubscribing here keeps the listener from calling into a disabled object.
         GBNHZinit.RemoveOnLoadListener(OnAdsLoad);
+        LANRIDORCloud.RemoveOnLoadListener(OnLoad);
     }
 
     /// <summary>
