@@ -44,7 +44,7 @@ public class DoorScript : MonoBehaviour {
 	/// </summary>
 	public bool BotTrigger(bool toOpen) {
 		if(toOpen) {
-			return !locked && GetComponent<FridayDoorLogic>().BotTrigger();
+			return !locked && !lockedForever && GetComponent<FridayDoorLogic>().BotTrigger();
 		}
 		if(isOpened) {
 			GetComponent<FridayDoorLogic>().PlayerTrigger();
