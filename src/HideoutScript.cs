@@ -60,7 +60,7 @@ public class HideoutScript : MonoBehaviour {
 		cameraOffset = player.position - Camera.main.transform.position;
 		player.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
 		player.GetComponent<PlayerMovement>().enabled = false;
-		PlayerTriggers.Instance.gameObject.SetActive(false);
+		PlayerTriggers.Instance.GetComponent<Collider>().enabled = false;
 
 		// The last out-point is lifted to the current camera height so the player leaves at the
 		// same height.
@@ -103,7 +103,7 @@ public class HideoutScript : MonoBehaviour {
 		isRevealing = false;
 		player.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = true;
 		player.GetComponent<PlayerMovement>().enabled = true;
-		PlayerTriggers.Instance.gameObject.SetActive(true);
+		PlayerTriggers.Instance.GetComponent<Collider>().enabled = true;
 	}
 
 	/// <summary>
