@@ -84,7 +84,7 @@ public static class LevelScene {
         audio.music = sound("Music");
         audio.heartbeat = sound("Heartbeat");
         audio.heartbeat.loop = true;
-        audio.gameOverSequence = new[] { sound("GameOverFade"), sound("GameOverShots"), sound("GameOverFadeOut") };
+        audio.gameOverSequence = new[] { sound("GameOverFade"), sound("GameOverShotsSound"), sound("GameOverFadeOut") };
     }
 
     static GameObject Weapon(string name, Transform holder) {
@@ -307,7 +307,8 @@ public static class LevelScene {
         return door;
     }
 
-    /// <summary>The loading panel and a small house base whose parts list their furniture.</summary>
+    /// <summary>The loading panel and a house base whose parts list their furniture, a hundred pieces each: at
+    /// fifty a frame the loading lasts more than ten frames, long enough for the "LOADING" dots.</summary>
     static void Loading(Transform prefabs, UIManager ui) {
         var loader = Make.Obj<LoadingManager>("Loader");
         var panel = Make.Ui("LoadingPanel", ui.inGameUI.transform.parent);
@@ -319,8 +320,8 @@ public static class LevelScene {
         var house = Make.Obj("House", prefabs);
         foreach (var part in new[] { "GroundFloor", "Kitchen", "Bedroom" }) {
             var parts = Make.Obj<ParentManager>(part, house.transform);
-            parts.childsInfo = Enumerable.Range(0, 3).Select(i => new ParentManager.ChildInfo {
-                prefab = i == 0 ? table : chair, position = new Vector3(i, 0f, 0f), rotation = Quaternion.identity, scale = new Vector3(1f, 1f, 1f)
+            parts.childsInfo = Enumerable.Range(0, 100).Select(i => new ParentManager.ChildInfo {
+                prefab = i % 5 == 0 ? table : chair, position = new Vector3(i % 10, 0f, i / 10), rotation = Quaternion.identity, scale = new Vector3(1f, 1f, 1f)
             }).ToArray();
         }
         loader.genericBase = new[] { house };
