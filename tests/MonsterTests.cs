@@ -106,6 +106,35 @@ public class MonsterTests : Play {
     }
 
     [Fact]
+    public void MonsterHearsThePlayersSteps() {
+        Start(1);
+        var morph = WakeBehindPlayer(-3f);
+        Run("axis Vertical 1", "wait 1", "axis Vertical 0");
+        Assert.Contains("Monster hears your step", Log);
+    }
+
+    [Fact]
+    public void InvincibleBoosterStopsTheCatch() {
+        PlayerPrefs.SetInt("invincible", 1);
+        Start(1);
+        Run("click BoosterInvincible UIBoosters.OnInvincible");
+        var morph = WakeBehindPlayer(3f);
+        morph.GetComponent<MonsterMind>().NoticeSound();
+        Run("wait 6");
+        Assert.True(Flat(morph.transform.position, At("Player")) > 1f);
+    }
+
+    /// <summary>Floor 2's monster, awake, dz from the player standing in the operating room.</summary>
+    GameObject WakeBehindPlayer(float dz) {
+        Run("goto OperatingRoom");
+        var morph = Host.Find("Morph");
+        morph.transform.position = At("OperatingRoom") + new Vector3(0f, 0f, dz);
+        morph.transform.rotation = Quaternion.Euler(0f, dz < 0f ? 180f : 0f, 0f);
+        morph.GetComponent<MonsterMind>().enabled = true;
+        return morph;
+    }
+
+    [Fact]
     public void MonsterClosesTheDoorBehindIt() {
         Start(1);
         var door = Find<DoorScript>("Door2A");
