@@ -15,7 +15,9 @@ public abstract class Play : IDisposable {
 
     [ModuleInitializer]
     internal static void SavedValuesInTemp() {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "tests-playerprefs-" + Environment.ProcessId + ".txt"));
+        var file = Path.Combine(Path.GetTempPath(), "tests-playerprefs-" + Environment.ProcessId + ".txt");
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", file);
+        AppDomain.CurrentDomain.ProcessExit += (sender, e) => File.Delete(file);
     }
 
     protected Play() {
