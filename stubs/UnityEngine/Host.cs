@@ -47,14 +47,12 @@ namespace UnityEngine {
             coroutines.Clear();
             Physics.contacts.Clear();
             Time.timeScale = 1f;
-            Time.frameCount = 0;
         }
 
         /// <summary>Host: one frame of dt seconds.</summary>
         public static void Frame(float dt) {
             Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
-            Time.frameCount++;
             var list = behaviours.ToList();
             foreach (var mb in list) {
                 if (mb.live && !mb.started) { mb.started = true; Call(mb, "Start"); }
@@ -63,9 +61,9 @@ namespace UnityEngine {
             foreach (var mb in list) if (mb.live && mb.started) Call(mb, "LateUpdate");
             foreach (var co in coroutines.ToList()) {
                 bool alive = co.Key && co.Key.gameObject.activeInHierarchy;
-                if (!alive || !Run(co.Key, co.Value)) coroutines.Remove(co);
+                if (!alive || !Run(co.Value)) coroutines.Remove(co);
             }
-            var active = AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
+            var active = Objects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
             foreach (var agent in active.OfType<AI.NavMeshAgent>()) agent.Step(Time.deltaTime);
             foreach (var body in active.OfType<Rigidbody>()) body.Step(Time.deltaTime);
             foreach (var source in active.OfType<AudioSource>()) source.Step(dt);
@@ -81,11 +79,8 @@ namespace UnityEngine {
 
         /// <summary>Host: an object by its name, active or not (active ones first).</summary>
         public static GameObject Find(string name) {
-            return AllObjects().Where(g => g.name == name).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
+            return Objects().Where(g => g.name == name).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
         }
-
-        /// <summary>Host: every object, active or not, parents before their children.</summary>
-        public static IEnumerable<GameObject> Objects() { return AllObjects(); }
 
         internal static IEnumerable<GameObject> Tree(GameObject g) {
             yield return g;
@@ -94,7 +89,8 @@ namespace UnityEngine {
             }
         }
 
-        internal static IEnumerable<GameObject> AllObjects() { return roots.ToList().SelectMany(Tree); }
+        /// <summary>Host: every object, active or not, parents before their children.</summary>
+        public static IEnumerable<GameObject> Objects() { return roots.ToList().SelectMany(Tree); }
 
         /// <summary>Awake once the object is active, then OnEnable / OnDisable as enabled and active change.</summary>
         internal static void Sync(MonoBehaviour mb) {
@@ -140,10 +136,10 @@ namespace UnityEngine {
         }
 
         internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine) {
-            if (Run(owner, routine)) coroutines.Add(new KeyValuePair<MonoBehaviour, IEnumerator>(owner, routine));
+            if (Run(routine)) coroutines.Add(new KeyValuePair<MonoBehaviour, IEnumerator>(owner, routine));
         }
 
-        static bool Run(MonoBehaviour owner, IEnumerator routine) {
+        static bool Run(IEnumerator routine) {
             try {
                 return routine.MoveNext();
             } catch (Exception e) {

@@ -39,7 +39,7 @@ namespace UnityEngine {
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 
         public static T[] FindObjectsOfType<T>() where T : Object {
-            return Host.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
+            return Host.Objects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
         }
     }
 
@@ -151,7 +151,7 @@ namespace UnityEngine {
         }
 
         public static GameObject FindGameObjectWithTag(string tag) {
-            return Host.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
+            return Host.Objects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
         }
     }
 

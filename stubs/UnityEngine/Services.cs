@@ -10,7 +10,6 @@ namespace UnityEngine {
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        internal static int frameCount;
     }
 
     public static class Debug {
