@@ -70,7 +70,8 @@ public static class Program {
             .FirstOrDefault(c => c.GetType().Name == parts[0]);
         if (component == null) throw new ArgumentException("no " + parts[0] + " for " + target.name);
         var method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-            .First(m => m.Name == parts[1] && (m.GetParameters().Length == (argument == null ? 0 : 1) || m.GetParameters().Length == 1 && m.GetParameters()[0].IsOptional));
+            .FirstOrDefault(m => m.Name == parts[1] && (m.GetParameters().Length == (argument == null ? 0 : 1) || m.GetParameters().Length == 1 && m.GetParameters()[0].IsOptional));
+        if (method == null) throw new ArgumentException("no " + call + (argument == null ? " without an argument" : " with one argument"));
         var args = method.GetParameters().Select(p => argument == null ? p.DefaultValue : Argument(argument, p.ParameterType)).ToArray();
         try {
             method.Invoke(component, args);
