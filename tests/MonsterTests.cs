@@ -108,7 +108,7 @@ public class MonsterTests : Play {
     [Fact]
     public void MonsterHearsThePlayersSteps() {
         Start(1);
-        var morph = WakeBehindPlayer(-3f);
+        WakeBehindPlayer(-3f);
         Run("axis Vertical 1", "wait 1", "axis Vertical 0");
         Assert.Contains("Monster hears your step", Log);
     }

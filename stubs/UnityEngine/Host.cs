@@ -67,7 +67,7 @@ namespace UnityEngine {
             foreach (var agent in active.OfType<AI.NavMeshAgent>()) agent.Step(Time.deltaTime);
             foreach (var body in active.OfType<Rigidbody>()) body.Step(Time.deltaTime);
             foreach (var source in active.OfType<AudioSource>()) source.Step(dt);
-            Physics.Triggers();
+            Physics.Triggers(active.OfType<Collider>().Where(c => c.enabled).ToList());
             for (int i = 0; i < doomed.Count; i++) doomed[i] = new KeyValuePair<Object, float>(doomed[i].Key, doomed[i].Value - Time.deltaTime);
             foreach (var d in doomed.Where(d => d.Value <= 0f).ToList()) {
                 doomed.Remove(d);

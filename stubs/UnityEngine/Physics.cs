@@ -186,8 +186,7 @@ namespace UnityEngine {
         }
 
         /// <summary>Enter and exit messages for pairs of overlapping colliders of which one is a trigger.</summary>
-        internal static void Triggers() {
-            var live = Live().ToList();
+        internal static void Triggers(List<Collider> live) {
             var bounds = live.Select(c => c.worldBounds).ToList();
             var now = new HashSet<Tuple<Collider, Collider>>();
             for (int i = 0; i < live.Count; i++) {
