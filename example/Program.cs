@@ -30,7 +30,7 @@ public static class Program {
                 case "wait": Wait(Parse<float>(words[1])); break;
                 case "click": Click(Named(words[1]), words[2], words.Length > 3 ? words[3] : null); break;
                 case "send": Named(words[1]).SendMessage(words[2]); break;
-                case "axis": CrossPlatformInputManager.SetAxis(words[1], Parse<float>(words[2])); break;
+                case "axis": CrossPlatformInputManager.SetAxis(string.Join(" ", words, 1, words.Length - 2), Parse<float>(words[words.Length - 1])); break;
                 case "goto": GoTo(Named(words[1])); break;
                 case "show": Show(words.Length > 1 ? Named(words[1]) : null); break;
                 case "prefs": foreach (var p in PlayerPrefs.All()) Console.WriteLine(p.Key + " = " + p.Value); break;
@@ -96,7 +96,9 @@ public static class Program {
 
     /// <summary>Puts the player where the object stands, as if walked there.</summary>
     static void GoTo(GameObject target) {
-        GameObject.FindGameObjectWithTag("Player").transform.position = target.transform.position;
+        var player = GameObject.FindGameObjectWithTag("Player");
+        if (player == null) throw new ArgumentException("there is no player in this scene");
+        player.transform.position = target.transform.position;
     }
 
     /// <summary>What the screen shows under the object, or everywhere: texts, image fills and buttons.</summary>

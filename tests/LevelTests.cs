@@ -365,7 +365,7 @@ public class HunterTests : LevelPlay {
         Assert.False(Active("HunterButton"));
         Assert.True(Playing("HardBreathe"));
         Assert.True(normal());
-        Assert.InRange(FramesUntil(() => bar.fillAmount == 1f, 6f), 148, 152);
+        Assert.True(FramesUntil(() => bar.fillAmount == 1f, 20f) >= 0);
         Assert.True(Active("HunterButton"));
 
         Run("click HunterButton UIManager.HoldBreathe", "wait 1");

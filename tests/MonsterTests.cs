@@ -170,6 +170,7 @@ public class MonsterTests : Play {
         Start(1);
         var doors = DoorsManager.Instance.doors0.Concat(DoorsManager.Instance.doors1).Concat(DoorsManager.Instance.doors2).ToList();
         var opened = doors.Where(d => d.BotTrigger(true)).ToList();
+        Assert.NotEmpty(opened);
         Run("goto GirlWakeUp", "wait 1");
         Assert.All(opened, d => Assert.True(d.isOpened));
         Assert.False(Find<AudioSource>("Girl").isPlaying);

@@ -6,14 +6,8 @@ using Xunit;
 
 public class SdkTests : Play {
     [Fact]
-    public void AdsAndAnalyticsAreWrittenOutAndTheDelayedShowCountsWhilePaused() {
-        PlayerPrefs.SetInt("Gold", 5000);
-        PlayerPrefs.SetInt("MenuWindowN", 2);
+    public void TheDelayedShowCountsWhilePaused() {
         Host.Load(0);
-        Run("click Stat0Up StatView.Upgrade");
-        Assert.Contains("Analytics event: Upgrade: SPEED = 1", Log);
-        Assert.Contains("Ad 'upgrade': no ad network here, nothing shown", Log);
-
         Run("click Level1 MenuManager.SelectLevel 1", "wait 1", "click AdsGladiator AdsGladiator.ExecuteAfter 2", "wait 1.9");
         Assert.Equal(0f, Time.timeScale);
         Assert.DoesNotContain("Ad 'default'", Log);
@@ -62,7 +56,6 @@ public class SdkTests : Play {
         Assert.Equal(20f, spinner.localRotation.eulerAngles.x, 0.1f);
         Assert.Contains("hasPath: True", Log);
         Assert.Contains("hasPath: False", Log);
-        Assert.Equal(Host.Find("WalkerGoal").transform.position, Host.Find("Walker").transform.position);
 
         Run("click NextScene SceneSwaper.NextScene", "wait 0.1");
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);

@@ -1,7 +1,9 @@
 // Stand-in for Unity's standard assets (not their code): the touch stick's axes, the grayscale camera effect and
-// the mouse look, as src/ calls them. Nothing is drawn here, so the effect and the look only exist to be switched.
+// the mouse look, as src/ calls them. Nothing is drawn here, so the effect only exists to be switched; the look
+// turns its object about the up axis by the touch axis "Mouse X", in degrees a frame.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityStandardAssets.CrossPlatformInput;
 
 namespace UnityStandardAssets.CrossPlatformInput {
     public static class CrossPlatformInputManager {
@@ -21,4 +23,8 @@ namespace UnityStandardAssets.ImageEffects {
     public class Grayscale : MonoBehaviour { }
 }
 
-public class MouseLook : MonoBehaviour { }
+public class MouseLook : MonoBehaviour {
+    void Update() {
+        transform.rotation = Quaternion.Euler(0f, CrossPlatformInputManager.GetAxis("Mouse X"), 0f) * transform.rotation;
+    }
+}

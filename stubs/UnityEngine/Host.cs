@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): the host loop. It builds scenes from the builders the example
 // registers, sends the lifecycle messages in Unity's order, runs frames (updates, coroutines, agents, audio,
-// bodies, triggers, delayed destroys) and clones prefabs. See shared/ENGINE.md, "How the host behaves".
+// bodies, triggers, delayed destroys) and clones prefabs.
 using System;
 using System.Collections;
 using System.Collections.Generic;

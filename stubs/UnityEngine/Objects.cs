@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not Unity's code): objects, components, game objects and the transform
-// hierarchy, written from what src/ calls (shared/ENGINE.md). The host loop that sends the messages is in Host.cs.
+// hierarchy, written from what src/ calls. The host loop that sends the messages is in Host.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;

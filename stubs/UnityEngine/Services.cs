@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not Unity's code): time, logging, saved values, scene loading, layers, attributes,
-// animators and audio, as src/ calls them (shared/ENGINE.md).
+// animators and audio, as src/ calls them.
 using System;
 using System.Collections.Generic;
 using System.IO;
