@@ -168,6 +168,7 @@ public class FridayHumanMind : MonoBehaviour
     private void MoveToPhone(bool running)
     {
         navigatingToPhone = true;
+        isRelaxing = false;
         myAgent.SetDestination(FridayHumanManager.Instance.workingPhone.position);
         if (running)
         {
@@ -208,6 +209,7 @@ public class FridayHumanMind : MonoBehaviour
         myNoise.PlayScream();
 
         //Send to random location by maximal distance with running animation
+        isRelaxing = false;
         anim.SetInteger("SpeedState", 2);
         anim.speed = runAnimSpeed[stereotype];
         SetAllSoundDistances();

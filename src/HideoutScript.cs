@@ -147,9 +147,8 @@ public class HideoutScript : MonoBehaviour {
 					if(!inPoints[step].isPositiveTurn)
 						turn *= -1;
 					
-					// Lerping from the door's current rotation every frame gives an ease-out. The
-					// raw quaternion x and z are fed to Euler as angles.
-					inPoints[step].correspondingDoor.localRotation = Quaternion.Lerp(currRot, Quaternion.Euler(currRot.x, turn, currRot.z), progress);
+					// Lerping from the door's current rotation every frame gives an ease-out.
+					inPoints[step].correspondingDoor.localRotation = Quaternion.Lerp(currRot, Quaternion.Euler(currRot.eulerAngles.x, turn, currRot.eulerAngles.z), progress);
 				}
 				else {
 					inPoints[step].correspondingDoor.localRotation = Quaternion.Lerp(currRot, Quaternion.identity, progress);
@@ -185,7 +184,7 @@ public class HideoutScript : MonoBehaviour {
 					if(!finalOutPoints[step].isPositiveTurn)
 						turn *= -1;
 
-					finalOutPoints[step].correspondingDoor.localRotation = Quaternion.Lerp(currRot, Quaternion.Euler(currRot.x, turn, currRot.z), progress);
+					finalOutPoints[step].correspondingDoor.localRotation = Quaternion.Lerp(currRot, Quaternion.Euler(currRot.eulerAngles.x, turn, currRot.eulerAngles.z), progress);
 				}
 				else {
 					finalOutPoints[step].correspondingDoor.localRotation = Quaternion.Lerp(currRot, Quaternion.identity, progress);

@@ -43,8 +43,8 @@ public class LoadingManager : MonoBehaviour {
         Camera[] allCameras = GameObject.FindObjectsOfType<Camera>();
         for (int i = 0; i < allCameras.Length; i++) {
             if (allCameras[i].enabled) {
-                 allCameras[i].nearClipPlane = 0;
-                 allCameras[i].farClipPlane = 0;
+                 allCameras[i].nearClipPlane = 0.01f;
+                 allCameras[i].farClipPlane = 1000f;
                 break;
             }
         }

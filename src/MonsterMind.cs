@@ -142,11 +142,10 @@ public class MonsterMind : MonoBehaviour {
 
         //говнокод: Чисто для медсестры - возможно, что она была в режиме лени, а затем вышла в коридор. Мы проверяем ее здесь, и хагим, едим, платим, девочка, идим отсюда.
         if (iAmNurse && nurseStates[4]) {
-            // This destination is overwritten further down in the same call, since the route
-            // choice below always sets a new one.
             myAgent.SetDestination(realHideoutInsideThisRoom.position);
             currentActionTimer = newRouteSwitchPeriod;
             constantLookUpTimer = lookUpPeriod;
+            return;
         }
 
         //говнокод здесь

@@ -105,7 +105,7 @@ public class WeaponTrajectory : MonoBehaviour
     {
         var currentHumanTarget = other.GetComponentInParent<FridayHumanMind>();
         // Each human is hit at most once per swing.
-        if (weaponStriked.Contains(currentHumanTarget)) return;
+        if (currentHumanTarget == null || weaponStriked.Contains(currentHumanTarget)) return;
 
         var ray = PlayerMovement.Instance.head;
         RaycastHit hit;

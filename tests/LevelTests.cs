@@ -87,6 +87,7 @@ public class LevelLoadTests : LevelPlay {
         Assert.True(Active("HouseLights"));
         Assert.False(Active("AdLoadingPanel"));
         Assert.Equal(1, Find<GameManager>("GameManager").gameLevel);
+        Assert.InRange(Camera.main.nearClipPlane, 0.001f, Camera.main.farClipPlane - 1f);
 
         Assert.True(Active("StartGameTutorial"));
         Assert.Equal(0f, Time.timeScale);
@@ -205,6 +206,17 @@ public class HumanTests : LevelPlay {
         Run("wait 2");
         Assert.Equal("01:58", Label("Timer"));
     }
+
+    [Fact]
+    public void RelaxingHumanWhoHearsThePlayerAndHeadsToThePhoneCallsThePolice() {
+        Start(1);
+        Aside();
+        var h = Humans.allHumans[0];
+        h.stereotype = HumanStereotype.Sucker;
+        Assert.Equal(0, Anim(h).GetInteger("SpeedState"));
+        while (Anim(h).GetInteger("SpeedState") == 0) h.NoticeSound(1000f);
+        Assert.True(FramesUntil(() => Active("TimerBack"), 20f) >= 0);
+    }
 }
 
 public class AttackTests : LevelPlay {
@@ -246,6 +258,17 @@ public class AttackTests : LevelPlay {
         Run("click AttackButton UIManager.Attack", "wait 0.7", "click AttackButton UIManager.Attack", "wait 0.7");
         Assert.Equal(1, Anim(front).GetInteger("Killed"));
         Assert.False(back.isWounded);
+    }
+
+    [Fact]
+    public void SwingIntoAWallHitsNothing() {
+        Start(1);
+        Aside();
+        Player.position = new Vector3(0f, 0f, -41.5f);
+        Make.Box(Make.Obj("Wall", null, 0f, 1.5f, -40f), 4f, 3f, 0.2f, false);
+        Run("click AttackButton UIManager.Attack", "wait 0.7");
+        Assert.DoesNotContain("ERROR", Log);
+        Assert.DoesNotContain(Host.Objects(), g => g.name.StartsWith("Blood") && g.name.EndsWith("(Clone)"));
     }
 }
 

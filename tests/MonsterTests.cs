@@ -166,6 +166,38 @@ public class MonsterTests : Play {
     }
 
     [Fact]
+    public void NurseComesBackToTheHideoutTenSecondsAfterFindingThePlayerThere() {
+        // Her ten seconds count only walking frames (300, plus up to a dozen look-up frames), spent on random
+        // routes that can end at the hideout too, so each round checks the stops from 300 walked frames to the
+        // first one past 315, and four rounds keep a return by chance unlikely (about 1 in 9 a round).
+        for (int round = 0; round < 4; round++) {
+            Start(2, "tFoundHideout", "tMonsterInfo");
+            var nurse = Host.Find("Nurse").transform;
+            var door = Find<DoorScript>("Door1A");
+            Run("goto WakeUp1", "wait 0.1");
+            // Seen on waking just outside Door1A, then hiding behind it: she runs to that spot and opens the door.
+            Host.Find("Player").transform.position = At("Door1A") + new Vector3(0.6f, 0f, -0.85f);
+            Run("wait 5.2", "goto Hideout1", "wait 0.1", "click HideButton UIManager.StartHiding", "wait 3");
+            Assert.True(door.isOpened);
+            Run("wait 0.5");
+            Assert.False(door.isOpened);
+            Run("click RevealButton UIManager.StartRevealing", "wait 1.5", "goto OperatingRoom");
+            int walked = 0;
+            bool back = false;
+            for (int frame = 0; frame < 1800; frame++) {
+                var last = nurse.position;
+                Run("wait 0.03");
+                if (nurse.position != last) walked++;
+                else if (walked >= 300) {
+                    back |= Flat(nurse.position, At("Hideout1")) < 0.01f;
+                    if (walked >= 315) break;
+                }
+            }
+            Assert.True(back);
+        }
+    }
+
+    [Fact]
     public void GirlGreetClosesEveryDoorAfterADelay() {
         Start(1);
         var doors = DoorsManager.Instance.doors0.Concat(DoorsManager.Instance.doors1).Concat(DoorsManager.Instance.doors2).ToList();
