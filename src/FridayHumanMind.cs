@@ -394,7 +394,7 @@ public class FridayHumanMind : MonoBehaviour
                 {
                     // A visible killed body causes panic before any wounded human is considered.
                     var alreadyKilled = FridayHumanManager.Instance.allHumans.FirstOrDefault(
-                        h => (h.anim.GetInteger("Killed") != 0 ? myVision.CheckForBody(h.myBody, h.mySkeleton) : false)
+                        h => h.anim.GetInteger("Killed") != 0 && myVision.CheckForBody(h.myBody, h.mySkeleton)
                     );
                     if (alreadyKilled)
                     {

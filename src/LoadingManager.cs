@@ -104,7 +104,7 @@ public class LoadingManager : MonoBehaviour {
             for (int i = 0; i < genericBase.Length; i++) {
                 // Array entries are replaced by their instances, so later counts and lookups walk
                 // the spawned copies.
-                genericBase[i] = (GameObject) Instantiate(genericBase[i]);
+                genericBase[i] = Instantiate(genericBase[i]);
                 foreach (Transform t in genericBase[i].transform) {
                     var pm = t.GetComponent<ParentManager>();
                     if (pm != null) {
@@ -121,7 +121,7 @@ public class LoadingManager : MonoBehaviour {
             loadingState++;
         } else if (loadingState == 2) {
             if (location != null) {
-                location = (GameObject) Instantiate(location);
+                location = Instantiate(location);
             }
             // Setting this lets the state advance to 3, and the first part is fetched next frame.
             donePart = true;

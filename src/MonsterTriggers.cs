@@ -39,7 +39,7 @@ public class MonsterTriggers : MonoBehaviour {
     public bool DoorInteract(bool toOpen) {
         // Returns false with no door in range; otherwise it is the door's own result for the open
         // or close attempt.
-        return (currentDoor != null && GetTheDoor().BotTrigger(toOpen)) ? true : false;
+        return currentDoor != null && GetTheDoor().BotTrigger(toOpen);
     }
 
     void OnTriggerEnter(Collider other) {

@@ -262,7 +262,7 @@ public class PlayerAudio : MonoBehaviour
 		
 		// This shuffles the clips and takes the first one differing from the last clip. It needs
 		// at least two distinct clips, otherwise First throws InvalidOperationException.
-		AudioClip nextStepClip = footstepsNormal.OrderBy((AudioClip random)=> Random.Range (0f, 1f)).First((AudioClip f) => f != prevStepClip);
+		AudioClip nextStepClip = footstepsNormal.OrderBy(random => Random.Range (0f, 1f)).First(f => f != prevStepClip);
 		
 		if(nextFoot.isPlaying)
 		{
@@ -294,7 +294,7 @@ public class PlayerAudio : MonoBehaviour
 		
 		AudioSource nextFoot = footLeft == prevFoot ? footRight : footLeft;
 		
-		AudioClip nextStepClip = footstepsNormal.OrderBy((AudioClip random)=> Random.Range (0f, 1f)).First((AudioClip f) => f != prevStepClip);
+		AudioClip nextStepClip = footstepsNormal.OrderBy(random => Random.Range (0f, 1f)).First(f => f != prevStepClip);
 		
 		if(nextFoot.isPlaying)
 		{

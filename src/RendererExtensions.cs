@@ -29,7 +29,7 @@ public static class RendererExtensions
 		
 		// Visible if any non-trigger collider under bodyParent is the first thing hit within 50
 		// units.
-		return bodyParent.GetComponentsInChildren<Collider>().Where((Collider p)=> !p.isTrigger).Any((Collider p) => {
+		return bodyParent.GetComponentsInChildren<Collider>().Where(p => !p.isTrigger).Any(p => {
 			RaycastHit cast;
 		
 			Physics.Raycast(camera.transform.position, p.transform.position - camera.transform.position, out cast, 50f, -1, QueryTriggerInteraction.Ignore);

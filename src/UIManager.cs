@@ -95,7 +95,7 @@ public class UIManager : MonoBehaviour {
 
         Transform noticeParent = noicePulsarPlace.transform;
         // Passing false keeps the prefab's local layout under the pulse anchor.
-        GameObject notice1 = (GameObject) Instantiate(noicePulsarPrefab, noticeParent, false);
+        GameObject notice1 = Instantiate(noicePulsarPrefab, noticeParent, false);
         RectTransform rt = notice1.transform as RectTransform;
         // The side length is radius × pixels per metre × spread coefficient. For example, 2 × 10 ×
         // 1.5 gives a 30 px square.

@@ -116,7 +116,7 @@ public class WeaponTrajectory : MonoBehaviour
 
         queueBloodRequest = true;
         PlayerWeapons.Instance.MakeSomeBlood();
-        other.GetComponentInParent<FridayHumanMind>().GetHit();
+        currentHumanTarget.GetHit();
         weaponStriked.Add(currentHumanTarget);
         // After the first hit the colliders stay off until the next hit fragment.
         colliders.ForEach(c => c.enabled = false);
