@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class BoolArrayComparer : IEqualityComparer<bool[]> {
 
-    #region IEqualityComparer<BoolArrayComparer> Members
+    #region IEqualityComparer<bool[]> Members
 
     /// <summary>
     /// Arrays equal by length and elements in order; null arguments are not handled.

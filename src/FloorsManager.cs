@@ -42,13 +42,13 @@ public class FloorsManager : MonoBehaviour
 		set
 		{
 			f2 = value;
-			foreach(Renderer rr in f_renders[2])
+			foreach(Renderer floorRenderer in f_renders[2])
 			{
-				rr.enabled = value;
+				floorRenderer.enabled = value;
 			}
-			foreach(GameObject gg in f_lamps[2])
+			foreach(GameObject lamp in f_lamps[2])
 			{
-				gg.SetActive(value);
+				lamp.SetActive(value);
 			}
 		}
 	}
@@ -61,13 +61,13 @@ public class FloorsManager : MonoBehaviour
 		set
 		{
 			f1 = value;
-			foreach(Renderer rr in f_renders[1])
+			foreach(Renderer floorRenderer in f_renders[1])
 			{
-				rr.enabled = value;
+				floorRenderer.enabled = value;
 			}
-			foreach(GameObject gg in f_lamps[1])
+			foreach(GameObject lamp in f_lamps[1])
 			{
-				gg.SetActive(value);
+				lamp.SetActive(value);
 			}
 		}
 	}
@@ -80,13 +80,13 @@ public class FloorsManager : MonoBehaviour
 		set
 		{
 			f0 = value;
-			foreach(Renderer rr in f_renders[0])
+			foreach(Renderer floorRenderer in f_renders[0])
 			{
-				rr.enabled = value;
+				floorRenderer.enabled = value;
 			}
-			foreach(GameObject gg in f_lamps[0])
+			foreach(GameObject lamp in f_lamps[0])
 			{
-				gg.SetActive(value);
+				lamp.SetActive(value);
 			}
 		}
 	}
@@ -102,11 +102,11 @@ public class FloorsManager : MonoBehaviour
 		{
 			f_renders[i] = floors[i].GetComponentsInChildren<Renderer>();
 			
-			LampLight[] ll = floors[i].GetComponentsInChildren<LampLight>();
-			f_lamps[i] = new GameObject[ll.Length];
+			LampLight[] lamps = floors[i].GetComponentsInChildren<LampLight>();
+			f_lamps[i] = new GameObject[lamps.Length];
 			for(int j = 0;j < f_lamps[i].Length;j++)
 			{
-				f_lamps[i][j] = ll[j].gameObject;
+				f_lamps[i][j] = lamps[j].gameObject;
 			}
 		}
 	}

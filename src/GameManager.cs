@@ -202,14 +202,14 @@ public class GameManager : MonoBehaviour {
         LANRIDORFlurry.Instance.pSetEventStr("Win Level " + gameLevel);
         Time.timeScale = 0;
 
-        int r1 = levelrewards[level - 1];
+        int levelReward = levelrewards[level - 1];
         // The no-cops bonus is paid only when the police were not called.
-        int r2 = FridayHumanManager.Instance.waitingForPolice ? 0 : noCopsReward;
+        int noCopsBonus = FridayHumanManager.Instance.waitingForPolice ? 0 : noCopsReward;
 
-        levelRewardText.text = r1.ToString();
-        noCopsBonusText.text = r2.ToString();
+        levelRewardText.text = levelReward.ToString();
+        noCopsBonusText.text = noCopsBonus.ToString();
 
-        autoCountingIncome = r1 + r2;
+        autoCountingIncome = levelReward + noCopsBonus;
 
         PlayerAudio.Instance.PlayLevelComplete();
         UIManager.Instance.EndLevel();

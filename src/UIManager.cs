@@ -95,8 +95,8 @@ public class UIManager : MonoBehaviour {
 
         Transform noticeParent = noicePulsarPlace.transform;
         // Passing false keeps the prefab's local layout under the pulse anchor.
-        GameObject notice1 = Instantiate(noicePulsarPrefab, noticeParent, false);
-        RectTransform rt = notice1.transform as RectTransform;
+        GameObject notice = Instantiate(noicePulsarPrefab, noticeParent, false);
+        RectTransform rt = notice.transform as RectTransform;
         // The side length is radius × pixels per metre × spread coefficient. For example, 2 × 10 ×
         // 1.5 gives a 30 px square.
         float cursize = radius * mScript.pxForUnityMeter * PlayerAudio.Instance.noiceSpreadCoef;
